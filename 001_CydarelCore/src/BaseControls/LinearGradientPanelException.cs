@@ -1,0 +1,50 @@
+#region Using directives
+
+using System;
+
+#endregion
+
+namespace Cydarel.Core.BaseControls
+{
+	/// <summary>
+	/// A subclass of Exception to represent 
+	/// errors that occur while dealing with
+	/// the LinearGradientPanel class.
+	/// </summary>
+	public class LinearGradientPanelException : Cydarel.Core.Exceptions.BaseApplicationException 
+	{
+		/// <summary>
+		/// Initializes a new instance of the LinearGradientPanelException class.
+		/// </summary>
+		/// <param name="message">A description of the error.</param>
+		public LinearGradientPanelException(string message) : base(message){}
+		
+		/// <summary>
+		/// Initializes a new instance of the LinearGradientPanelException class.
+		/// </summary>
+		/// <param name="message">A description of the error.</param>
+		/// <param name="innerException">The exception that is the underlying cause of the current exception</param>
+		public LinearGradientPanelException(string message, System.Exception innerException) : base(message, innerException){}
+
+		/// <summary>
+		/// Initializes a new instance of the LinearGradientPanelException class.
+		/// </summary>
+		/// <param name="message">A description of the error.</param>
+		/// <param name="number">
+		/// A server specific error number that can be used to return
+		/// detailed error information.
+		/// </param>
+		public LinearGradientPanelException(string message, string number) : base(message, number){}
+
+		/// <summary>
+		/// Initializes a new instance of the LinearGradientPanelException class.
+		/// </summary>
+		/// <param name="message">A description of the error.</param>
+		/// <param name="number">
+		/// A server specific error number that can be used to return
+		/// detailed error information.
+		/// </param>
+		/// <param name="innerException">The exception that is the underlying cause of the current exception</param>
+		public LinearGradientPanelException(string message, string number, System.Exception innerException) : base(message, number, innerException){}
+	}
+}
