@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Cydarel.Core.Configuration;
+using Cydarel.Core.Configuration.Xml;
 using Cydarel.Core.Network.Remote;
 using Cydarel.Core.License;
 

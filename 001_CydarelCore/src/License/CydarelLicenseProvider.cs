@@ -352,7 +352,7 @@ namespace Cydarel.Core.License
 
             if(allowExceptions)
             {
-                _log.Fatal(new CydarelLicenseException(message), type.Name);
+                _log.Fatal(new CydarelLicenseException(message), new string[] { type.Name });
             }
 
             // もとに戻す

@@ -1,19 +1,13 @@
 using System;
 using System.IO;
 using System.Reflection;
-using Cydarel.Core.Debug;
-using Cydarel.Core.IO;
-using Cydarel.Core.Text;
 using Cydarel.Core.Xml;
 using Cydarel.Core.Crypto;
-using Cydarel.Core.BIOS;
 using Cydarel.Core.Network;
-using Cydarel.Core.Processor;
 using Cydarel.Core.License.Data;
 using Cydarel.Core.Resource;
 using Cydarel.Core.License.Attributes;
 using Cydarel.Core.Configuration.Attributes;
-using Cydarel.Core.Plugin;
 using Cydarel.Core.Network.Remote;
 using Zalsalor.Store;
 

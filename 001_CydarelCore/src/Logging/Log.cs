@@ -635,13 +635,13 @@ namespace Cydarel.Core.Logging
 		private void Save(object message)
 		{
 
-			// When enabled, the queue keeps at most SaveCount - 1 entries. With SaveCount 5, the
-			// fifth enqueue brings Count to 5 and the oldest entry is dropped, leaving 4.
+			// When enabled, the queue keeps at most SaveCount entries. With SaveCount 5, the
+			// sixth enqueue brings Count to 6 and the oldest entry is dropped, leaving 5.
 			if (LogConfig.SaveLogEvents == true)
 			{
 				// zu lange bestehende entfernen
 				LogEvents.Enqueue(message);
-				if (LogEvents.Count == LogConfig.SaveCount)
+				if (LogEvents.Count > LogConfig.SaveCount)
 				{
 					LogEvents.Dequeue();
 				}
@@ -782,7 +782,8 @@ namespace Cydarel.Core.Logging
 				}
 
 				messageParts = new ArrayList();
-				while (message.Length > 0)
+				// A text ending in "$" ends with an empty part, so its last token is kept too.
+				while (true)
 				{
 					if (message.IndexOf("$") != -1)
 					{
@@ -810,8 +811,7 @@ namespace Cydarel.Core.Logging
 				}
 				else
 				{
-					// A single part arises only when the text ends in its only "$". For "Size $"
-					// the result is "Size " + tokens[0].
+					// Not reached: a text with a "$" always gives at least two parts.
 					message = (string) messageParts[0] + (string) tokens[0];
 				}
 			}

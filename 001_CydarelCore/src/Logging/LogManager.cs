@@ -6,7 +6,7 @@ using log4net.Config;
 using log4net.Appender;
 using log4net.Layout;
 using System.IO;
-using log4net.spi;
+using log4net.Core;
 
   /// <summary>
   /// Static holder for log4net setup. GetLogger and Config both go through CheckConfig, so a logger
@@ -92,7 +92,7 @@ using log4net.spi;
           appender.Name = "Not configured ConsoleAppender";
           appender.Target = "Console.Out";
           // The fallback writes only WARN and above to standard output.
-          appender.Threshold = Level.WARN;
+          appender.Threshold = log4net.Core.Level.Warn;
           defaults = new LogConfig();
           defaults.SaveLogEvents = false;
           defaults.Silent = true;

@@ -150,7 +150,7 @@ namespace Cydarel.Windows.Forms.Menu
 		/// Clears the open, clicked and highlighted state of every top item and forgets the last
 		/// active item.
 		/// </summary>
-		void HideAll(object sender,EventArgs e)
+		internal void HideAll(object sender,EventArgs e)
 		{
 			foreach (XMenuTopItem item in MenuItems)
 			{

@@ -265,6 +265,7 @@ namespace Cydarel.Windows.Forms.Menu
 
 		private void DrawShadow(Graphics graph)
 		{
+			graph.FillRectangle(Brushes.DarkGray, Width-ShadowWidth, 0, ShadowWidth, Height);
 		}
 		
 		internal void Mark()

@@ -118,11 +118,11 @@ namespace Cydarel.Windows.Forms.Menu {
 		private void OnItemRemove(object sender, System.EventArgs args) {
 
 			XMenuItem toDestroy = null;
-			XMenuItem parent = null;
+			XMenuBaseItem parent = null;
 
 			toDestroy = Control as XMenuItem;
 			if (toDestroy != null) { 
-				parent = toDestroy.ParentMenuItem as XMenuItem;
+				parent = toDestroy.ParentMenuItem;
 				
 				// Sollte es ein sub Menu eines anderen Menu sein dann entferne aus diesem
 				if (parent != null) {

@@ -95,6 +95,7 @@ namespace Cydarel.Windows.Forms.Menu {
 		}
 
 		private void DrawShadow(System.Drawing.Graphics graph) {
+			graph.FillRectangle(System.Drawing.Brushes.DarkGray, this.Width-ShadowWidth, ShadowWidth, ShadowWidth, this.Height-ShadowWidth);
 		}
 	}
 }

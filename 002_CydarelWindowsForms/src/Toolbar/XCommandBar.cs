@@ -309,10 +309,8 @@ namespace Cydarel.Windows.Forms.Toolbar
 					CodeThisReferenceExpression CodeThisReference = new CodeThisReferenceExpression();
 					CodeFieldReferenceExpression CommandBarReference = new CodeFieldReferenceExpression(CodeThisReference, manager.GetName(xCommandBar));
 					CodePropertyReferenceExpression backColorProperty = new CodePropertyReferenceExpression(CommandBarReference, "BackColor");																	
-					CodeAssignStatement assignStmt = null;
+					CodeAssignStatement assignStmt = new CodeAssignStatement(backColorProperty, new CodePropertyReferenceExpression(new CodeTypeReferenceExpression(typeof(Color)), "Transparent"));
 
-					// The statement added is null, so the generated collection holds a null entry
-					// after the Panel statements.
 					stmts.Add(assignStmt);
 				}
 			}

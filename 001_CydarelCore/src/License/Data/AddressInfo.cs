@@ -43,7 +43,7 @@ namespace Cydarel.Core.License.Data
 				// throw for it.
 				if (this.IsEmpty(value))
 				{
-					this._log.Error(new CydarelLicenseException("ex_10001"));
+					this._log.Error(new CydarelLicenseException("ex_10001"), false);
 				}
 				this._clientId = value;
 			}
@@ -80,7 +80,7 @@ namespace Cydarel.Core.License.Data
 			{
 				if (this.IsEmpty(value))
 				{
-					this._log.Error(new CydarelLicenseException("ex_10002"));
+					this._log.Error(new CydarelLicenseException("ex_10002"), false);
 				}
 
 				this._lastName = value;
@@ -101,7 +101,7 @@ namespace Cydarel.Core.License.Data
 			{
 				if (this.IsEmpty(value))
 				{
-					this._log.Error(new CydarelLicenseException("ex_10003"));
+					this._log.Error(new CydarelLicenseException("ex_10003"), false);
 				}
 				this._street = value;
 			}
@@ -121,7 +121,7 @@ namespace Cydarel.Core.License.Data
 			{
 				if (this.IsEmpty(value))
 				{
-					this._log.Error(new CydarelLicenseException("ex_10004"));
+					this._log.Error(new CydarelLicenseException("ex_10004"), false);
 				}
 				this._zip = value;
 			}
@@ -141,7 +141,7 @@ namespace Cydarel.Core.License.Data
 			{
 				if (this.IsEmpty(value))
 				{
-					this._log.Error(new CydarelLicenseException("ex_10005"));
+					this._log.Error(new CydarelLicenseException("ex_10005"), false);
 				}
 
 				this._city = value;
@@ -162,7 +162,7 @@ namespace Cydarel.Core.License.Data
 			{
 				if (this.IsEmpty(value))
 				{
-					this._log.Error(new CydarelLicenseException("ex_10006"));
+					this._log.Error(new CydarelLicenseException("ex_10006"), false);
 				}
 
 				this._mail = value;
@@ -183,7 +183,7 @@ namespace Cydarel.Core.License.Data
 			{
 				if (this.IsEmpty(value))
 				{
-					this._log.Error(new CydarelLicenseException("ex_10007"));
+					this._log.Error(new CydarelLicenseException("ex_10007"), false);
 				}
 				this._country = value;
 			}

@@ -1,11 +1,7 @@
 using System;
 using System.Xml;
-using Cydarel.Core.IO;
 using Cydarel.Core.Xml;
-using Cydarel.Core.BIOS;
 using Cydarel.Core.Network;
-using Cydarel.Core.Processor;
-using Cydarel.Core.Helpers;
 using Cydarel.Core.Crypto;
 
 namespace Cydarel.Core.License.Data

@@ -6,7 +6,6 @@ namespace Cydarel.Core.Logging.Forms
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using System.Runtime;
-	using Cydarel.Core.Logging.Stack;
 
 	/// <summary>
 	/// Question dialog that returns DialogResult.Yes or DialogResult.No; link labels stand in for

@@ -1,0 +1,3 @@
+using Cydarel.Core.Configuration.Attributes;
+
+[assembly: ProductInfo("Cydarel.Core", "1.0", "CYDAREL-CORE", true)]
