@@ -5,7 +5,7 @@ namespace System.Management
 {
 	public class ManagementObject : IDisposable
 	{
-		private Hashtable _properties = new Hashtable();
+		private Hashtable _properties = null;
 
 		/// <summary>
 		/// An object path such as "Win32_LogicalDisk.DeviceID='c:'": no such object exists
@@ -13,11 +13,11 @@ namespace System.Management
 		/// </summary>
 		public ManagementObject(string path)
 		{
-			_properties = null;
 		}
 
 		internal ManagementObject(params string[] namesAndValues)
 		{
+			_properties = new Hashtable();
 			for (int i = 0; i < namesAndValues.Length; i += 2)
 			{
 				_properties[namesAndValues[i]] = namesAndValues[i + 1];

@@ -9,7 +9,7 @@ using Cydarel.Core.License.Data;
 namespace Cydarel.Core.License
 {
 	/// <summary>
-	/// Ein Cydarel-Lizenz: Produkt, Art, Einschränkung und die lizenzierten Klassen.
+	/// Eine Cydarel-Lizenz: Produkt, Art, Einschränkung und die lizenzierten Klassen.
 	/// </summary>
 	public sealed class CydarelLicense
 	{
