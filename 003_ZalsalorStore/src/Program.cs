@@ -17,6 +17,8 @@ namespace Zalsalor.Store
             server.RegisterChannel();
             Console.WriteLine("Zalsalor Store: license server on port 57895");
             Thread.Sleep(Timeout.Infinite);
+            // Keeps the server from being finalised, which would close its channel.
+            GC.KeepAlive(server);
         }
     }
 }

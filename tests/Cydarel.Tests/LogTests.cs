@@ -37,6 +37,21 @@ namespace Cydarel.Tests
         }
 
         [Fact]
+        public void ConfigOutlivesTheManagerItReplaced()
+        {
+            // The replaced manager is finalised at the collector's leisure, so the swap is repeated.
+            for (int i = 0; i < 100; i++)
+            {
+                LogConfig config = new LogConfig();
+                Behind.Licence(() => LogManager.Config(config));
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+
+                Assert.Same(config, LogManager.GetLogger("later")._config);
+            }
+        }
+
+        [Fact]
         public void NumberedMessageComesFromResourcesWithTokens()
         {
             ConfigurationException ex = Behind.Licence(() => Assert.Throws<ConfigurationException>(

@@ -22,7 +22,9 @@ using log4net.Core;
     // Constructors
     private LogManager() { }
     ~LogManager() {
-      Dispose();
+      // Only the current instance shuts log4net down; one that was replaced must not drop the new setup.
+      if (_logMan == this)
+        Dispose();
     }
 
     // Methods
