@@ -82,6 +82,19 @@ namespace Cydarel.Tests
             Assert.Equal(PingResult.PING_SUCCESS, Behind.Licence(() => Ping.PingServer("127.0.0.1")));
             Assert.Equal(PingResult.HOST_NOT_FOUND, Behind.Licence(() => Ping.PingServer("no-such-host.invalid")));
 
+            // With echo answers off the host is down, though the raw socket still sees the request.
+            string ignoreEcho = "/proc/sys/net/ipv4/icmp_echo_ignore_all";
+            string before = File.ReadAllText(ignoreEcho);
+            File.WriteAllText(ignoreEcho, "1");
+            try
+            {
+                Assert.Equal(PingResult.PING_TIMEOUT, Behind.Licence(() => Ping.PingServer("127.0.0.1")));
+            }
+            finally
+            {
+                File.WriteAllText(ignoreEcho, before);
+            }
+
             Array values = Enum.GetValues(typeof(PingResult));
             foreach (PingResult result in values)
             {
@@ -97,8 +110,12 @@ namespace Cydarel.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
 
+            RemoteServer replaced = new RemoteServer("test_channel", port, typeof(RemoteObject), "test");
+            replaced.RegisterChannel();
             RemoteServer server = new RemoteServer("test_channel", port, typeof(RemoteObject), "test");
             server.RegisterChannel();
+            // What the replaced server's finaliser does; the newer server's channel stays open.
+            replaced.Dispose();
             try
             {
                 RemoteObject remote = new RemoteClient("test_client", "localhost", port).Call(typeof(RemoteObject), "test") as RemoteObject;
@@ -159,8 +176,8 @@ namespace Cydarel.Tests
             Assert.Null(new BaseSystemException("m").ErrorNumber);
 
             BaseSystemException ex = new BaseSystemException("m");
-            // The capture starts inside the exception, on the first read of a frame property.
-            Assert.Equal(typeof(BaseSystemException), ex.Method.DeclaringType);
+            // The location is where the exception was created, not inside the exception.
+            Assert.Equal("BaseSystemExceptionKeepsNumberAndCapture", ex.Method.Name);
         }
     }
 }

@@ -1,11 +1,14 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections;
+using System.IO;
 using System.Reflection;
 using Cydarel.Core.Configuration;
 using Cydarel.Core.Exceptions;
 using Cydarel.Core.License;
 using Cydarel.Core.Logging;
 using Cydarel.Core.Resource;
+using Microsoft.CSharp;
 using Xunit;
 
 namespace Cydarel.Tests
@@ -139,6 +142,33 @@ namespace Cydarel.Tests
             handler.Dispose();
 
             Assert.Throws<AttributeNotFoundException>(() => ResourceHandler.SearchResourceAssembly(typeof(Log).Assembly));
+        }
+
+        private static string Compile(string folder, string name, string source)
+        {
+            Directory.CreateDirectory(folder);
+            CompilerParameters options = new CompilerParameters(new string[] { typeof(Log).Assembly.Location }, Path.Combine(folder, name + ".dll"));
+            new CSharpCodeProvider().CompileAssemblyFromSource(options, source);
+            return options.OutputAssembly;
+        }
+
+        [Fact]
+        public void ResourceFileIsFoundByItsAssemblyNameBesideTheApplication()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            try
+            {
+                Assembly application = Assembly.LoadFile(Compile(Path.Combine(root, "app"), "Anwendung",
+                    "[assembly: Cydarel.Core.Resource.Attributes.ComposerFileName(\"Texte.dll\", \"Texte\")]"));
+                Compile(Path.Combine(root, "texte"), "Texte", "");
+
+                // Texte.dll is not in the application's folder, so the folders beside it are searched.
+                Assert.Equal("Texte", ResourceHandler.SearchResourceAssembly(application).GetName().Name);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
         }
     }
 }

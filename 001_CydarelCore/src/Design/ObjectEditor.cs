@@ -49,6 +49,7 @@ namespace Cydarel.Core.Design
 				{
 					value = editorForm.ObjectToEdit;
 				}
+				editorForm.Dispose();
 			}
 			return value;
 		}

@@ -13,10 +13,10 @@ namespace Cydarel.Core.Exceptions
 	public class BaseSystemException : SystemException
 	{
 		/// <summary>
-		/// Captured on the first access of StackTraceObject, not when the exception is created or
-		/// thrown; later reads reuse it.
+		/// Captured when the exception is created; skipping the constructor's own frame leaves the
+		/// creating method as frame 0.
 		/// </summary>
-		private StackTrace _trace = null;
+		private StackTrace _trace = new StackTrace(1, true);
 		/// <summary>
 		/// Stays null unless a constructor taking a number is used.
 		/// </summary>
@@ -50,7 +50,7 @@ namespace Cydarel.Core.Exceptions
 			{
 				StackFrame frame = null;
 
-				// Frame 0 is the innermost frame of that capture.
+				// Frame 0 is the method that created the exception.
 				frame = this.StackTraceObject.GetFrame(0);
 				if (frame != null)
 				{

@@ -1126,6 +1126,7 @@ namespace Cydarel.Core.Logging
 							info.ShowDialog();
 						}
 						returnValue = info.DialogResult;
+						info.Dispose();
 						break;
 
 					case FormType.QUESTION:
@@ -1150,6 +1151,7 @@ namespace Cydarel.Core.Logging
 							question.ShowDialog();
 						}
 						returnValue = question.DialogResult;						
+						question.Dispose();
 						break;
 					
 					case FormType.ERROR:
@@ -1169,6 +1171,7 @@ namespace Cydarel.Core.Logging
 							error.ShowDialog();
 						}
 						returnValue = error.DialogResult;
+						error.Dispose();
 					
 						break;
 

@@ -13,8 +13,9 @@ public sealed class Ping{
   }
 
   /// <summary>
-  /// Sends one ICMP echo over a raw socket and waits about 1 s for any reply. Raw sockets usually
-  /// need administrator rights. Any exception ends the method with the current result value.
+  /// Sends one ICMP echo over a raw socket and waits about 1 s for the echo reply. Raw sockets
+  /// usually need administrator rights. A receive timeout gives PING_TIMEOUT; any other socket
+  /// error, such as missing rights for the raw socket, is thrown to the caller.
   /// </summary>
   public static PingResult PingServer(string server)
 	{
@@ -118,8 +119,9 @@ public sealed class Ping{
       _returnBuffer = new byte[256];
       do {
         _log.Debug("Versuche Daten vom Rechner zu empfangen");
-        // Any data counts as a reply. The source and ICMP type are not checked, so a packet from
-        // another host also counts as success.
+        // The raw socket gets every ICMP packet, so only an echo reply (type 0) from the pinged
+        // address with this packet's identifier counts. The ICMP header follows the IP header,
+        // whose length in 4-byte words is the low half of its first byte.
         _bytesReceived = _socket.ReceiveFrom(_returnBuffer, 256, 0, ref _endPointCurrentServer);
         if (_bytesReceived == SOCKET_ERROR) {
           _result = PingResult.HOST_NOT_RESPONDING;
@@ -127,7 +129,10 @@ public sealed class Ping{
           _answered = true;
           break;
         }
-        else if (_bytesReceived > 0) {
+        else if (_bytesReceived > 0
+          && ((IPEndPoint)_endPointCurrentServer).Address.Equals(((IPEndPoint)_endPointServer).Address)
+          && _returnBuffer[(_returnBuffer[0] & 0x0F) * 4] == 0
+          && BitConverter.ToUInt16(_returnBuffer, (_returnBuffer[0] & 0x0F) * 4 + 4) == _packetToSend.Identifier) {
           _log.Debug("Erfolg. Der Rechner wurde gefunden");
           _result = PingResult.PING_SUCCESS;
           _answered = true;
@@ -140,6 +145,12 @@ public sealed class Ping{
         _result = PingResult.PING_TIMEOUT;
       }
       }
+    catch (SocketException e) {
+      if (e.SocketErrorCode != SocketError.TimedOut)
+        throw;
+      _log.Error("Ein Timeout ist eingetreten");
+      _result = PingResult.PING_TIMEOUT;
+    }
     catch {}
     finally {
       if (_socket != null)

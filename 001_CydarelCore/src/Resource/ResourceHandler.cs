@@ -138,8 +138,11 @@ namespace Cydarel.Core.Resource
 
 		public Icon GetIcon(string name) {
 			Icon icon = null;
+			Stream stream = null;
 
-			icon = new Icon(CreateResourceStream(name));
+			stream = CreateResourceStream(name);
+			icon = new Icon(stream);
+			stream.Close();
 			
 			return icon;
 		}
@@ -223,6 +226,7 @@ namespace Cydarel.Core.Resource
 						fileAttr = attr[0] as ComposerFileNameAttribute;
 						if( fileAttr != null ) {
 							resourceFileName = fileAttr.ResourceAssemblyFileName;
+							resourceAssemblyName = fileAttr.ResourceAssemblyName;
 
 							if( resourceFileName == null )
 								throw new NullReferenceException("Please assign the Attribute ComposerFileName to the Resource-Assembly.");

@@ -23,6 +23,10 @@ namespace Cydarel.Core.Network.Remote
 		private int _channelPort = 32864;
 
 		private static TcpServerChannel _tcpChannel = null;
+		/// <summary>
+		/// The channel this instance registered; a replaced instance leaves the newer one's channel alone.
+		/// </summary>
+		private TcpServerChannel _ownChannel = null;
 
 		private System.Type _remoteObject = null;
 		private string _uri = null;
@@ -149,6 +153,7 @@ namespace Cydarel.Core.Network.Remote
 				_log.Debug("Channel wurde noch nicht registriert. Führe jetzt die Channel-Registrierung durch");
 				// register tcp channel for remoting with given port to start listen
 				_tcpChannel = new TcpServerChannel(_channelName , _channelPort);
+				_ownChannel = _tcpChannel;
 
 				// Register channel for remoting
 				ChannelServices.RegisterChannel(_tcpChannel);
@@ -167,6 +172,8 @@ namespace Cydarel.Core.Network.Remote
 		}
 
 		private void DeregisterChannel() {
+			if(_tcpChannel != _ownChannel)
+				return;
 			if(_tcpChannel != null) {
 				// unregister old channel
 				ChannelServices.UnregisterChannel(_tcpChannel);

@@ -1,9 +1,11 @@
 namespace Cydarel.Core.Resource.Attributes{
+using System;
+
   /// <summary>
-  /// Plain class, not an Attribute, so it cannot be applied with attribute syntax. It holds a
-  /// resource assembly file name together with its assembly name.
+  /// Names, at assembly level, a resource assembly file together with its assembly name.
   /// </summary>
-  public class ComposerFileNameAttribute{	  
+  [AttributeUsage(AttributeTargets.Assembly)]
+  public class ComposerFileNameAttribute : System.Attribute{	  
     // Attributes
     string resourceAssemblyFileName = null;
     string resourceAssemblyName = null;
