@@ -52,6 +52,20 @@ namespace Cydarel.Tests
             }
         }
 
+        /// <summary>
+        /// Adds two entries through the add verb, removes the first and adds once more.
+        /// </summary>
+        private void AddAgainAfterRemoval(IComponent parent, XMenu.XMenuBaseItemCollection items)
+        {
+            Verbs(parent)[0].Invoke();
+            Verbs(parent)[0].Invoke();
+            Verbs(items[0])[1].Invoke();
+            Verbs(parent)[0].Invoke();
+
+            Assert.Equal(2, items.Count);
+            Assert.NotEqual(items[0].Site.Name, items[1].Site.Name);
+        }
+
         [Fact]
         public void MenuDesignersAddAndRemoveEntries()
         {
@@ -77,6 +91,13 @@ namespace Cydarel.Tests
             Verbs(sub)[1].Invoke();
             Assert.Empty(entry.MenuItems);
             Assert.Null(sub.Site);
+
+            // Generated names stay free of those in use, after a removal and on a second menu.
+            XMenu second = (XMenu)_host.CreateComponent(typeof(XMenu), "xMenu2");
+            root.Controls.Add(second);
+            AddAgainAfterRemoval(second, second.MenuItems);
+            AddAgainAfterRemoval(second.MenuItems[0], second.MenuItems[0].MenuItems);
+            AddAgainAfterRemoval(second.MenuItems[0].MenuItems[0], second.MenuItems[0].MenuItems[0].MenuItems);
 
             Verbs(entry)[1].Invoke();
             Assert.Empty(top.MenuItems);

@@ -77,6 +77,12 @@ namespace Cydarel.Tests
             Raise(file, "OnClick");
             Raise(file, "OnClick");
             Assert.False(open.Visible);
+
+            XMenuTopItem view = new XMenuTopItem();
+            menu.MenuItems.Insert(0, view);
+            Assert.Same(menu, view.Parent);
+            Assert.Equal(new Point(5, 2), view.Location);
+            Assert.Equal(view.Right, file.Left);
             form.Close();
         }
 
@@ -102,6 +108,20 @@ namespace Cydarel.Tests
             Assert.Equal(new Point(5, 0), one.Location);
             Assert.Equal(new Point(55, 0), two.Location);
             Assert.Equal(new Point(5, SystemInformation.MenuHeight), three.Location);
+
+            XCommandBar four = new XCommandBar();
+            toolbar.CommandBars.Insert(3, four);
+            four.Row = 2;
+            Assert.Same(toolbar, four.Parent);
+            Assert.Equal(new Point(three.Right, three.Top), four.Location);
+
+            // Dragging two to x 100 stretches one, left of it, up to two's old left edge.
+            Point over = form.PointToScreen(new Point(100, 5));
+            Cursor.Position = over;
+            typeof(Control).GetMethod("OnDragOver", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(toolbar,
+                new object[] { new DragEventArgs(new DataObject(two), 0, over.X, over.Y, DragDropEffects.Move, DragDropEffects.Move) });
+            Assert.Equal(55, one.Right);
+            Assert.Equal(100, two.Left);
 
             toolbar.ThemeStyle = ThemeStyle.GREEN;
             Assert.Equal(Color.LimeGreen, toolbar.Theme.Background);

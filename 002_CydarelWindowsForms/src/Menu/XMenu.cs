@@ -257,6 +257,7 @@ namespace Cydarel.Windows.Forms.Menu
 			public void Insert(int index,XMenuBaseItem item)
 			{
 				List.Insert(index,item);
+				OnItemAdded(item);
 			}
 		}//XMenuBaseItemCollection
 		#endregion

@@ -109,14 +109,19 @@ namespace Cydarel.Windows.Forms.Menu {
 		private string GenerateName() {
 			XMenu menu = null;
 			string name = "xMenuTopItem0";
+			int count = 0;
 
 			menu = Control as XMenu;
 			
 			if (menu != null) {
 				// The name is based on the current count, for example "xMenuTopItem2" with two
-				// items. After a removal the count can repeat a name that is still in use, and
-				// CreateComponent may then fail on the duplicate.
-				name = "xMenuTopItem" + menu.MenuItems.Count;
+				// items. A name still in use, after a removal or on a second menu, counts on to
+				// the next free one.
+				count = menu.MenuItems.Count;
+				name = "xMenuTopItem" + count;
+				while (_designerHost.Container.Components[name] != null) {
+					name = "xMenuTopItem" + ++count;
+				}
 			}
 			return name;
 		}

@@ -130,6 +130,7 @@ namespace Cydarel.Windows.Forms.Menu
 			// -5 to 32.
 			LinearGradientBrush lgb = new LinearGradientBrush(new Rectangle(-5, 0, _bandWidth+10, Height), Color.White, Color.CornflowerBlue, LinearGradientMode.Horizontal);
 			pevent.Graphics.FillRectangle(lgb, 0, 0, _bandWidth, Height);
+			lgb.Dispose();
 			
 			pevent.Graphics.DrawLine(Pens.DarkBlue, 0, 2, 0, Height);
 			pevent.Graphics.DrawLine(Pens.DarkBlue, (this.Width-ShadowWidth), 2, (this.Width-ShadowWidth), Height);

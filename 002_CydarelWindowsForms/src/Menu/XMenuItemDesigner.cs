@@ -170,14 +170,19 @@ namespace Cydarel.Windows.Forms.Menu {
 		private string GenerateName() {
 			XMenuItem menu = null;
 			string name = "xMenuItem0";
+			int count = 0;
 
 			menu = Control as XMenuItem;
 			
 			if (menu != null) {
 				// Left and the count are joined as plain numbers with no padding. Left 3 with
-				// count 1 gives "xMenuItem31", and Left 31 with count 0 also gives "xMenuItem31",
-				// so two different items can produce the same name.
-				name = "xMenuItem" + menu.Left + menu.MenuItems.Count;
+				// count 1 gives "xMenuItem31", and Left 31 with count 0 also gives "xMenuItem31";
+				// a name already in use counts on to the next free one.
+				count = menu.MenuItems.Count;
+				name = "xMenuItem" + menu.Left + count;
+				while (_designerHost.Container.Components[name] != null) {
+					name = "xMenuItem" + menu.Left + ++count;
+				}
 			}
 			return name;
 		}

@@ -58,6 +58,7 @@ namespace Cydarel.Windows.Forms.Menu {
 					System.Drawing.Drawing2D.LinearGradientMode.Vertical);
 
 				pevent.Graphics.FillRectangle(linGrBrush , 0, 0, this.Width-ShadowWidth, this.Height);
+				linGrBrush.Dispose();
 				// Subtracting 1 keeps the right and bottom border lines inside the client area.
 				pevent.Graphics.DrawRectangle(System.Drawing.Pens.DarkBlue, 0, 0, this.Width-1-ShadowWidth , this.Height-1);
 					
@@ -76,6 +77,7 @@ namespace Cydarel.Windows.Forms.Menu {
 					System.Drawing.Drawing2D.LinearGradientMode.Vertical);
 	
 				pevent.Graphics.FillRectangle(linGrBrush , 0, 0, this.Width-ShadowWidth, this.Height);
+				linGrBrush.Dispose();
 				pevent.Graphics.DrawLine(System.Drawing.Pens.DarkBlue, 0, this.Height, 0, 0);
 				pevent.Graphics.DrawLine(System.Drawing.Pens.DarkBlue, 0, 0, this.Width-1-ShadowWidth , 0);
 				pevent.Graphics.DrawLine(System.Drawing.Pens.DarkBlue, this.Width-1-ShadowWidth , 0, this.Width-1-ShadowWidth , this.Height);

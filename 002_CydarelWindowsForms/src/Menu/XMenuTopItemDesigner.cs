@@ -152,13 +152,19 @@ namespace Cydarel.Windows.Forms.Menu {
 		private string GenerateName() {
 			XMenuTopItem menu = null;
 			string name = "xMenuItem0";
+			int count = 0;
 
 			menu = Control as XMenuTopItem;
 			
 			if (menu != null) {
 				// For example, Left 12 with 3 items gives "xMenuItem123". Without separators the
-				// parts can collide between different items.
-				name = "xMenuItem" + menu.Left + menu.MenuItems.Count;
+				// parts can collide between different items, so a name already in use counts on
+				// to the next free one.
+				count = menu.MenuItems.Count;
+				name = "xMenuItem" + menu.Left + count;
+				while (_designerHost.Container.Components[name] != null) {
+					name = "xMenuItem" + menu.Left + ++count;
+				}
 			}
 			return name;
 		}

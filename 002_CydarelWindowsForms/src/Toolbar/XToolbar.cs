@@ -238,11 +238,14 @@ namespace Cydarel.Windows.Forms.Toolbar
 			// reached at the right edge.
 			brush = new LinearGradientBrush(new Rectangle(0, 0, Width + Width / 2, Height), Theme.BrushStart, Theme.BrushEnd, LinearGradientMode.Horizontal);
 			pevent.Graphics.FillRectangle(brush, 0, 0, Width, Height);
+			brush.Dispose();
 		}
 		#endregion
 		#region CommandBar Collection events
 		private void XCommandBarAdded(XCommandBar bar)
 		{
+			// The bar needs its toolbar before Controls.Add creates it on a toolbar already shown.
+			bar.Toolbar = this;
 			Controls.Add (bar);			
 			// The new bar goes to the front of the Z-order.
 			Controls.SetChildIndex (bar, 0);
@@ -351,7 +354,7 @@ namespace Cydarel.Windows.Forms.Toolbar
 							// left edge, never below their MinWidth.
 							if (!bar.Equals(DraggedBar) && bar.Left < DraggedBar.Left)
 							{
-								bar.Width = DraggedBar.Left;
+								bar.Width = DraggedBar.Left - bar.Left;
 								if (bar.Width <= bar.MinWidth)
 								{
 									bar.Width = bar.MinWidth;
@@ -378,8 +381,8 @@ namespace Cydarel.Windows.Forms.Toolbar
 		internal delegate void XCommandBarHandler(XCommandBar bar);
 
 		/// <summary>
-		/// Typed bar list; only Add and Remove raise notifications, so Insert and the indexer
-		/// setter skip the toolbar update.
+		/// Typed bar list; Add, Insert and Remove raise notifications, while the indexer setter
+		/// skips the toolbar update.
 		/// </summary>
 		public sealed class XCommandBarsCollection : CollectionBase
 		{
@@ -400,6 +403,10 @@ namespace Cydarel.Windows.Forms.Toolbar
 			public void Insert(int index, XCommandBar item)
 			{
 				List.Insert(index, item);
+				if (ItemAdded != null)
+				{
+					ItemAdded(item);
+				}
 			}
 			
 			public void Remove(XCommandBar item)
