@@ -24,7 +24,7 @@ namespace Cydarel.Core.Network.Remote
 
 		private static TcpServerChannel _tcpChannel = null;
 		/// <summary>
-		/// The channel this instance registered; a replaced instance leaves the newer one's channel alone.
+		/// The channel this instance registered; a replaced instance leaves the newer one's alone.
 		/// </summary>
 		private TcpServerChannel _ownChannel = null;
 
