@@ -166,44 +166,44 @@ public sealed class Ping{
   private static int Serialize(IcmpPacket _packet, ref byte[] buffer, int packetSize, int pingData)
   {
     int result = 0;
-    int tmpDouble = 0;
-    byte[] tmpByte = null;
-    byte[] tmpByte2 = null;
-    byte[] tmpByte3 = null;
-    byte[] tmpByte4 = null;
-    byte[] tmpByte5 = null;
+    int offset = 0;
+    byte[] typeBytes = null;
+    byte[] subCodeBytes = null;
+    byte[] checkSumBytes = null;
+    byte[] identifierBytes = null;
+    byte[] sequenceNumberBytes = null;
 
-    tmpByte = new byte[1];
-    tmpByte[0] = _packet.Type;
+    typeBytes = new byte[1];
+    typeBytes[0] = _packet.Type;
 
-    tmpByte2 = new byte[1];
-    tmpByte2[0] = _packet.SubCode;
+    subCodeBytes = new byte[1];
+    subCodeBytes[0] = _packet.SubCode;
 
-    tmpByte3 = BitConverter.GetBytes(_packet.CheckSum);
-    tmpByte4 = BitConverter.GetBytes(_packet.Identifier);
-    tmpByte5 = BitConverter.GetBytes(_packet.SequenceNumber);
+    checkSumBytes = BitConverter.GetBytes(_packet.CheckSum);
+    identifierBytes = BitConverter.GetBytes(_packet.Identifier);
+    sequenceNumberBytes = BitConverter.GetBytes(_packet.SequenceNumber);
 
-    Array.Copy(tmpByte, 0, buffer, tmpDouble, tmpByte.Length);
-    tmpDouble += tmpByte.Length;
+    Array.Copy(typeBytes, 0, buffer, offset, typeBytes.Length);
+    offset += typeBytes.Length;
 
-    Array.Copy(tmpByte2, 0, buffer, tmpDouble, tmpByte2.Length);
-    tmpDouble += tmpByte2.Length;
+    Array.Copy(subCodeBytes, 0, buffer, offset, subCodeBytes.Length);
+    offset += subCodeBytes.Length;
 
-    Array.Copy(tmpByte3, 0, buffer, tmpDouble, tmpByte3.Length);
-    tmpDouble += tmpByte3.Length;
+    Array.Copy(checkSumBytes, 0, buffer, offset, checkSumBytes.Length);
+    offset += checkSumBytes.Length;
 
-    Array.Copy(tmpByte4, 0, buffer, tmpDouble, tmpByte4.Length);
-    tmpDouble += tmpByte4.Length;
+    Array.Copy(identifierBytes, 0, buffer, offset, identifierBytes.Length);
+    offset += identifierBytes.Length;
 
-    Array.Copy(tmpByte5, 0, buffer, tmpDouble, tmpByte5.Length);
-    tmpDouble += tmpByte5.Length;
+    Array.Copy(sequenceNumberBytes, 0, buffer, offset, sequenceNumberBytes.Length);
+    offset += sequenceNumberBytes.Length;
 
-    Array.Copy(_packet.Data, 0, buffer, tmpDouble, pingData);
-    tmpDouble += pingData;
+    Array.Copy(_packet.Data, 0, buffer, offset, pingData);
+    offset += pingData;
 
-    result = tmpDouble;
+    result = offset;
 
-    if (tmpDouble != packetSize)
+    if (offset != packetSize)
       result = -1;
     return result;
   }

@@ -141,10 +141,10 @@ namespace Cydarel.Windows.Forms.Menu {
 
 		protected override void OnMouseEnter() {
 			base.OnMouseEnter ();
-			XMenuItem mouseEnter = null;
-			mouseEnter = Control as XMenuItem;
-			if (mouseEnter != null) {
-				mouseEnter.Mark();
+			XMenuItem menuItem = null;
+			menuItem = Control as XMenuItem;
+			if (menuItem != null) {
+				menuItem.Mark();
 			}
 		}
 
@@ -152,10 +152,10 @@ namespace Cydarel.Windows.Forms.Menu {
 			base.OnMouseLeave ();
 			// OnMouseEnter is called again right after leaving, before the item is unmarked.
 			base.OnMouseEnter();
-			XMenuItem mouseEnter = null;
-			mouseEnter = Control as XMenuItem;
-			if (mouseEnter != null) {
-				mouseEnter.UnMark();
+			XMenuItem menuItem = null;
+			menuItem = Control as XMenuItem;
+			if (menuItem != null) {
+				menuItem.UnMark();
 			}
 		}
 

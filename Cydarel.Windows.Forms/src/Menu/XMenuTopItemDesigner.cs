@@ -120,24 +120,24 @@ namespace Cydarel.Windows.Forms.Menu {
 
 		protected override void OnMouseEnter() {
 			base.OnMouseEnter ();
-			XMenuTopItem te = null;
+			XMenuTopItem topItem = null;
 
-			te = Control as XMenuTopItem;
-			if (te != null) {
+			topItem = Control as XMenuTopItem;
+			if (topItem != null) {
 				// Hovering over the item in the designer opens its submenu, so the entries can be
 				// selected there.
-				te.ShowMenu();
+				topItem.ShowMenu();
 			}
 		}
 
 		protected override void OnMouseLeave() {
 			base.OnMouseLeave ();
-			XMenuTopItem te = null;
+			XMenuTopItem topItem = null;
 
-			te = Control as XMenuTopItem;
-			if (te != null) {
+			topItem = Control as XMenuTopItem;
+			if (topItem != null) {
 				// The submenu is closed again when the mouse leaves.
-				te.HideMenu();
+				topItem.HideMenu();
 			}
 		}
 

@@ -476,15 +476,15 @@ namespace Cydarel.Windows.Forms.Toolbar
 				{
 					foreach (XCommandBar bar in xToolbar.CommandBars)
 					{
-						CodeThisReferenceExpression toolBarReference = new CodeThisReferenceExpression();					
+						CodeThisReferenceExpression thisReference = new CodeThisReferenceExpression();					
 						// Both the toolbar and the bar are referenced as fields of the designed
 						// class, using their designer names.
-						CodeFieldReferenceExpression ToolbarReference = new CodeFieldReferenceExpression(toolBarReference, manager.GetName(xToolbar));					
-						CodeFieldReferenceExpression barReference = new CodeFieldReferenceExpression(toolBarReference, manager.GetName(bar));																
+						CodeFieldReferenceExpression ToolbarReference = new CodeFieldReferenceExpression(thisReference, manager.GetName(xToolbar));					
+						CodeFieldReferenceExpression barReference = new CodeFieldReferenceExpression(thisReference, manager.GetName(bar));																
 						CodeMethodInvokeExpression AddBarExpression;
-						CodePropertyReferenceExpression Bar = new CodePropertyReferenceExpression(ToolbarReference, "CommandBars");
+						CodePropertyReferenceExpression commandBars = new CodePropertyReferenceExpression(ToolbarReference, "CommandBars");
 							
-						AddBarExpression = new CodeMethodInvokeExpression(Bar, "Add", new CodeExpression[] {barReference});
+						AddBarExpression = new CodeMethodInvokeExpression(commandBars, "Add", new CodeExpression[] {barReference});
 						expressions.Add(AddBarExpression);
 						
 					}
