@@ -805,14 +805,14 @@ namespace Cydarel.Core.Logging
 				{
 					for (int i=0; i < messageParts.Count-1; i++)
 					{
-						message += (string) messageParts[i] + (string) tokens[i];
+						message += (string) messageParts[i] + tokens[i];
 					}
 					message += (string) messageParts[messageParts.Count-1];
 				}
 				else
 				{
 					// Not reached: a text with a "$" always gives at least two parts.
-					message = (string) messageParts[0] + (string) tokens[0];
+					message = (string) messageParts[0] + tokens[0];
 				}
 			}
 

@@ -94,9 +94,8 @@ namespace Cydarel.Windows.Forms.Menu {
 		private CodeDomSerializer GetBaseSerializer(IDesignerSerializationManager manager) {
 			// Hole den Serializer der Control-Klasse
 			// Nicht den von Menu da dieser diese nicht interpretieren kann
-			CodeDomSerializer baseSerializer = 
+			return
 				(CodeDomSerializer) manager.GetSerializer(typeof(XMenu).BaseType, typeof(CodeDomSerializer));
-			return  baseSerializer;
 		}
 
         /// <summary>

@@ -89,10 +89,9 @@ namespace Cydarel.Windows.Forms.Menu {
 
 			// Hole den Serializer der Basiskomponente des gewünschten Types
 			// In dem Fall XMenuItem
-			CodeDomSerializer baseSerializer = 
+			return
 				(CodeDomSerializer) manager.GetSerializer(typeof (XMenuItem).BaseType, 
 				typeof (System.ComponentModel.Design.Serialization.CodeDomSerializer));
-			return  baseSerializer;
 		}
 	}
 }

@@ -83,11 +83,10 @@ namespace Cydarel.Windows.Forms.Menu {
 
 			// Hole den Serializer der Basiskomponente des gewünschten Types
 			// In dem Fall XMenuTopItem
-			CodeDomSerializer baseSerializer = 
+			// Can return null, and Deserialize then dereferences it without a check.
+			return
 				(CodeDomSerializer) manager.GetSerializer(typeof (XMenuTopItem).BaseType, 
 				typeof (System.ComponentModel.Design.Serialization.CodeDomSerializer));
-			// Can return null, and Deserialize then dereferences it without a check.
-			return  baseSerializer;
 		}
 	}
 }
